@@ -183,9 +183,9 @@ namespace BelraVio.CrossPromotion
             // game's give 3.
             totalApps = CrossPromotionApps.Count;
            
-            // DummyCheck holds the last list entry. A count above zero keeps the modulo in the
+            // A count above zero keeps the modulo in the
             // rotation from dividing by zero.
-            if (DummyCheck != NewId && totalApps > 0)
+            if (totalApps > 0)
             {
 
                 StartCoroutine(ScheduleButtonAction());
