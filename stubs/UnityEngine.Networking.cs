@@ -14,7 +14,8 @@ public class UnityWebRequest
     {
         try
         {
-            using var response = new HttpClient().GetAsync(url).Result;
+            using var client = new HttpClient();
+            using var response = client.GetAsync(url).Result;
             downloadHandler.data = response.Content.ReadAsByteArrayAsync().Result;
             isHttpError = (int)response.StatusCode >= 400;
         }
