@@ -26,7 +26,7 @@ void Run(int frames) { while (frames-- > 0) MonoBehaviour.RunFrame(0.1f); }
 void Report(string what, bool shown) => Console.WriteLine($"Host: {what} {(shown ? "shown" : "hidden")}");
 void Click(string name, GameObject target, bool shown)
 {
-    Console.WriteLine(shown ? $"Host: click on the {name}" : $"Host: the {name} is hidden, no click");
+    Console.WriteLine(shown ? $"Host: click on the {name}" : $"Host: the {name} is hidden");
     if (shown) target.GetComponent<Button>().onClick.Invoke();
 }
 

@@ -8,7 +8,7 @@ public class PromotionServer
 {
     public readonly int port;
     readonly HttpListener listener = new();
-    readonly string root = Path.Combine(AppContext.BaseDirectory, "PromotionServer");
+    readonly string root = AppContext.BaseDirectory + "PromotionServer";
 
     public PromotionServer()
     {

@@ -14,8 +14,7 @@ public class JSONNode
 
     public JSONNode(JsonElement element) => this.element = element;
 
-    public JSONNode this[string aKey] =>
-        new(element.ValueKind == JsonValueKind.Object && element.TryGetProperty(aKey, out var value) ? value : default);
+    public JSONNode this[string aKey] => new(element.TryGetProperty(aKey, out var value) ? value : default);
     public JSONNode this[int aIndex] => new(element[aIndex]);
     public int Count => element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0;
 

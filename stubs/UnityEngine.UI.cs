@@ -14,6 +14,7 @@ public class Button : Behaviour
     {
         event Action listeners;
         public void AddListener(Action call) => listeners += call;
+        public void RemoveListener(Action call) => listeners -= call;
         public void Invoke() => listeners?.Invoke();
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, with a frame loop that the host drives (RunFrame). A new GameObject is
-// inactive, as in a loading scene, until the host activates it.
+// Stand-in for the Unity engine; the host drives its frames (RunFrame) and activates new GameObjects.
 using System.Collections;
 using System.Reflection;
 
@@ -29,7 +28,7 @@ public class GameObject : Object
     {
         if (activeSelf == value) return;
         activeSelf = value;
-        foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
+        foreach (var behaviour in components.OfType<MonoBehaviour>())
             behaviour.Activate(value);
     }
 }
@@ -55,7 +54,7 @@ public class MonoBehaviour : Behaviour
     public static void RunFrame(float seconds)
     {
         time += seconds;
-        foreach (var behaviour in behaviours.Where(behaviour => behaviour.gameObject.activeSelf).ToList())
+        foreach (var behaviour in behaviours.Where(behaviour => behaviour.gameObject.activeSelf))
         {
             if (!behaviour.started) behaviour.Send("Start");
             behaviour.started = true;
@@ -65,7 +64,6 @@ public class MonoBehaviour : Behaviour
             if (coroutines.Remove(coroutine)) Resume(coroutine.owner, coroutine.routine);
     }
 
-    // Runs to the next yield; it goes on after a WaitForSeconds' time, else on the next frame.
     static void Resume(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine.MoveNext())
@@ -121,7 +119,7 @@ public class Texture2D : Object
 
     public bool LoadImage(byte[] data)
     {
-        if (data == null || data.Length < 24 || !data.AsSpan().StartsWith(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 })) return false;
+        if (data == null || data.Length < 24 || !data.AsSpan(1, 3).SequenceEqual("PNG"u8)) return false;
         (width, height) = (data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
         return true;
     }

@@ -4,14 +4,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One class: the tests share the engine stand-in's clock, one at a time.
+// One class, as the tests share the engine's clock.
 public class JobTests
 {
     const string store = "https://play.google.com/store/apps/details?id=";
     static readonly PromotionServer server = new();
     readonly StringWriter log = new();
 
-    // By default a game listed last in Group1.
     CrossPromotion Promote(string id = "com.example.farm", int port = 0)
     {
         Console.SetOut(log);
@@ -60,9 +59,12 @@ public class JobTests
     public void ClickOpensTheStorePageOfTheGameOnShow()
     {
         var promotion = Promote();
-        MonoBehaviour.RunFrame(5f);
+        promotion.gameObject.SetActive(false);
+        promotion.gameObject.SetActive(true);
+        for (int frame = 0; frame < 10; frame++) MonoBehaviour.RunFrame(0.1f);
         promotion.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(store + "com.example.puzzle", Application.lastOpenedURL);
+        Assert.Equal(2, log.ToString().Split("OpenURL").Length);
     }
 
     [Theory]

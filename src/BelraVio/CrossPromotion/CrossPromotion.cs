@@ -49,6 +49,7 @@ namespace BelraVio.CrossPromotion
 
         public void OnEnable()
         {
+            GetComponent<Button>().onClick.RemoveListener(OnClick);
             GetComponent<Button>().onClick.AddListener(OnClick);
             btnImage = GetComponent<Image>();
             GetApps();
@@ -88,9 +89,9 @@ namespace BelraVio.CrossPromotion
             // The enable request is sent only after the group request finishes.
             yield return www2.SendWebRequest();
 
-            if (www.isNetworkError || www.isHttpError)
+            if (www.isNetworkError || www.isHttpError || www2.isNetworkError || www2.isHttpError)
             {
-                Debug.Log(www.error);
+                Debug.Log(www.error + www2.error);
             }
             else
             {
@@ -149,6 +150,7 @@ namespace BelraVio.CrossPromotion
 
 
             totalApps = jsonNode.Count;
+            CrossPromotionApps.Clear();
 
             for (int i = 0; i < jsonNode.Count; i++)
             {
@@ -170,7 +172,7 @@ namespace BelraVio.CrossPromotion
                     // LoadImage resizes the texture to the PNG's size, so the sprite rectangle
                     // uses the loaded size, not 100x100.
                     texture = new Texture2D(100, 100);
-                    texture.LoadImage(www.downloadHandler.data);
+                    if (!texture.LoadImage(www.downloadHandler.data)) continue;
                     Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
 
                     // The link is the store prefix plus the identifier, for example
