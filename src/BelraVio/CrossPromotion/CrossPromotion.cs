@@ -40,7 +40,6 @@ namespace BelraVio.CrossPromotion
         String Name3 = "Group3";
         public GameObject CrossButton;
 
-        string DummyCheck = string.Empty;
         public void Awake()
         {
             platform = "Android";
@@ -146,22 +145,14 @@ namespace BelraVio.CrossPromotion
         {
 
 
-            string NewId = Application.identifier.ToString();
-
-
             totalApps = jsonNode.Count;
             CrossPromotionApps.Clear();
 
             for (int i = 0; i < jsonNode.Count; i++)
             {
-                DummyCheck = jsonNode[i];
-                if (NewId == jsonNode[i])
-                {
-                    DummyCheck = jsonNode[i];
-                }
                 UnityWebRequest www = UnityWebRequest.Get(baseURL + iconsURL + jsonNode[i] + iconsExtention);
                 // This game's own identifier is skipped, so it never promotes itself.
-                if (NewId == jsonNode[i])
+                if (Application.identifier == jsonNode[i])
                     continue;
 
                 else
