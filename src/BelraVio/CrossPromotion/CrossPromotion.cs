@@ -21,8 +21,8 @@ namespace BelraVio.CrossPromotion
 
         String baseURL = "promo-server.example/CrossPromotion/";
         String packagesURL = "MoreApps.json";
-        String controllerName = "GroupsController.php?unique_identifier=";
-        String controllerName2 = "EnableController.php?unique_identifier=";
+        String groupsControllerName = "GroupsController.php?unique_identifier=";
+        String enableControllerName = "EnableController.php?unique_identifier=";
         String iconsExtention = ".png";
         String iconsURL = "Icons/";
 
@@ -35,9 +35,9 @@ namespace BelraVio.CrossPromotion
         public Image Bagde;
         string group;
         string IsEnabled;
-        String Name1 = "Group1";
-        String Name2 = "Group2";
-        String Name3 = "Group3";
+        String groupName1 = "Group1";
+        String groupName2 = "Group2";
+        String groupName3 = "Group3";
         public GameObject CrossButton;
 
         public void Awake()
@@ -81,8 +81,8 @@ namespace BelraVio.CrossPromotion
 
         IEnumerator GetGroup()
         {
-            UnityWebRequest www = UnityWebRequest.Get(baseURL + controllerName + Application.identifier);
-            UnityWebRequest www2 = UnityWebRequest.Get(baseURL + controllerName2 + Application.identifier);
+            UnityWebRequest www = UnityWebRequest.Get(baseURL + groupsControllerName + Application.identifier);
+            UnityWebRequest www2 = UnityWebRequest.Get(baseURL + enableControllerName + Application.identifier);
 
             yield return www.SendWebRequest();
             // The enable request is sent only after the group request finishes.
@@ -102,7 +102,7 @@ namespace BelraVio.CrossPromotion
                
                 // Matches are exact, so promotion starts only for one of the three group names
                 // with the enable text exactly "1".
-                if (group == Name1 || group == Name2 || group == Name3)
+                if (group == groupName1 || group == groupName2 || group == groupName3)
                 {
                     if (IsEnabled == "1")
                     {
